@@ -8,7 +8,7 @@ namespace HttpManager {
         public UrlHeader() {
         }
 
-        public static string HTTP_URL = "https://api.game.example";
+        public static string HTTP_URL = System.Environment.GetEnvironmentVariable("GAME_API_URL") ?? "https://api.game.example";
         public static string HTTP_AUTH_URL = HTTP_URL + "/api/sign-oauth.api";
         public static string HTTP_UPLOAD_LEVELINFO_URL = HTTP_URL + "/api/user-uploadLevels.api";
         public static string HTTP_UPDATE_DATA_URL = HTTP_URL + "/api/service-updateData.api";

@@ -39,6 +39,27 @@ namespace HttpManager {
     /// success.
     /// </summary>
     [Serializable]
+    public class AuthModel {
+        //玩家 id
+        public string uid;
+        //玩家名称
+        public string username;
+        // 验证
+        public string token;
+        //改名权限
+        public int rename;
+        //国旗代码
+        public string countryCode;
+        //能量值
+        public string energy;
+    }
+
+    [Serializable]
+    public class AuthResult : HttpModel {
+        public AuthModel data;
+    }
+
+    [Serializable]
     public class CountryRankingResult : HttpModel {
         public CountryRankingModel data;
     }
