@@ -65,9 +65,9 @@ public class PlayerPrefsManager
     /// </summary>
     public static string GetCountryCode()
     {
-        // Returns null when the code was never set. A stored code is upper-cased, so "us" becomes
-        // "US".
-        string code = PlayerPrefs.GetString(COUNTRY_CODE, null);
+        // Returns an empty string when the code was never set. A stored code is upper-cased, so
+        // "us" becomes "US".
+        string code = PlayerPrefs.GetString(COUNTRY_CODE, string.Empty);
         if (!string.IsNullOrEmpty(code))
         {
             code = code.ToUpper();

@@ -73,6 +73,16 @@ public class UIButton : MonoBehaviour
         SceneManager.LoadScene("Setting");
     }
 
+    public void MainGameCenterBtn()
+    {
+        Leaderboard();
+    }
+
+    public void SettingBackBtn()
+    {
+        SceneManager.LoadScene("Start");
+    }
+
     public void Achievement()
     {
         GameCenterManager.Instance().ShowAchievements();
