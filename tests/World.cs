@@ -20,6 +20,8 @@ public static class World
 
     static World()
     {
+        // The test thread blocks one pool thread; enough others keep the HTTP replies prompt.
+        ThreadPool.SetMinThreads(16, 16);
         TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
