@@ -208,9 +208,15 @@ public class Hero : MonoBehaviour
         ShowResult();
     }
 
+    /// <summary>
+    /// Only for a finished run: a splash left over from a run restarted during it is ignored.
+    /// </summary>
     public void ShowResult()
     {
-        Pause.Instance.ShowResult();
+        if (isFinish)
+        {
+            Pause.Instance.ShowResult();
+        }
     }
 
     public void PauseGame()

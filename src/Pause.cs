@@ -198,6 +198,8 @@ public class Pause : MonoBehaviour
 
     public void BackClick()
     {
+        // A pause or the results screen stopped time; the next scenes need it running.
+        Time.timeScale = 1;
         Loading.Instance.LoadSceneAsync("Start");
     }
 
