@@ -215,7 +215,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random random = new System.Random();
+        // The setting RANDOM_SEED makes a run repeatable.
+        static System.Random random = int.TryParse(Environment.GetEnvironmentVariable("RANDOM_SEED"), out int seed) ? new System.Random(seed) : new System.Random();
 
         public static void InitState(int seed)
         {
