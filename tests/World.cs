@@ -93,6 +93,11 @@ public static class World
         return condition();
     }
 
+    public static System.Collections.Generic.IEnumerable<Transform> Children(Transform parent)
+    {
+        return Enumerable.Range(0, parent.childCount).Select(parent.GetChild);
+    }
+
     public static GameObject Find(string path)
     {
         return Commands.Find(path);
