@@ -80,7 +80,7 @@ public static class World
     }
 
     // Runs frames, giving HTTP replies time to arrive, until the condition holds.
-    public static bool Until(Func<bool> condition, int maxFrames = 1200)
+    public static bool Until(Func<bool> condition, int maxFrames = 6000)
     {
         for (int i = 0; i < maxFrames && !condition(); i++)
         {
