@@ -43,13 +43,11 @@ namespace DragonBones
         public string lastAnimationName;
         public float progress;
         public float time;
-        public int playTimes;
         public bool isPlaying;
 
         public void Play(string animationName = null, int playTimes = -1)
         {
             lastAnimationName = animationName ?? lastAnimationName;
-            this.playTimes = playTimes;
             isPlaying = true;
         }
 
