@@ -27,7 +27,9 @@ public static class World
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
         Environment.SetEnvironmentVariable("GAME_API_URL", "http://127.0.0.1:" + port);
-        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json"));
+        string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
+        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
+        AppDomain.CurrentDomain.ProcessExit += (sender, e) => File.Delete(prefs);
         Server = new GameApi("http://127.0.0.1:" + port + "/", 1000000, true, "http://localhost/download", "2.0.1");
         Server.Start();
     }
