@@ -180,7 +180,7 @@ public class Hero : MonoBehaviour
 
     public void HeroDie(DieType type)
     {
-        if (isDie || isFinish)
+        if (isFinish)
         {
             return;
         }
@@ -196,7 +196,7 @@ public class Hero : MonoBehaviour
 
     public void HeroSuccess()
     {
-        if (isDie || isFinish)
+        if (isFinish)
         {
             return;
         }

@@ -584,7 +584,7 @@ namespace UnityEngine
         // Fingers on the screen at these x positions during the next frame.
         public static void SetTouches(params float[] xs)
         {
-            Input.touches = xs.Select((x, i) => new Touch { fingerId = i, position = new Vector2(x, Screen.height / 2f), phase = TouchPhase.Began }).ToArray();
+            Input.touches = xs.Select(x => new Touch { position = new Vector2(x, Screen.height / 2f), phase = TouchPhase.Began }).ToArray();
         }
 
         public static void PressKey(KeyCode key)

@@ -47,16 +47,6 @@ namespace UnityEngine
             return !(o is null) && !o.destroyed;
         }
 
-        public override bool Equals(object other)
-        {
-            return other is Object o ? this == o : other == null && destroyed;
-        }
-
-        public override int GetHashCode()
-        {
-            return base.GetHashCode();
-        }
-
         public static void Destroy(Object obj, float t = 0f)
         {
             if (obj)
@@ -397,7 +387,7 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 lossyScale
+        Vector3 lossyScale
         {
             get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
         }

@@ -16,8 +16,8 @@ namespace UnityEngine
 
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static int frameCount { get; private set; }
+        internal static float unscaledDeltaTime { get; private set; }
+        internal static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
 
         internal static void Advance()
@@ -64,7 +64,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public TouchPhase phase;
         public float deltaTime;
