@@ -361,8 +361,6 @@ namespace UnityEngine
                     return Time.time >= c.resumeAt;
                 case AsyncOperation op:
                     return op.isDone;
-                case Coroutine other:
-                    return other.done;
                 default:
                     return Time.frameCount > c.stepFrame;
             }

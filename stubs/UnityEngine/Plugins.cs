@@ -1,5 +1,5 @@
 // Stand-ins for the plug-ins the scripts use: the DragonBones animation runtime (it keeps the
-// armature's last animation and position, and draws nothing), the Google Play Games plug-in (its
+// armature's position in its animation, and draws nothing), the Google Play Games plug-in (its
 // player is the sign-in stand-in's) and the Play services binding, whose types the scripts'
 // interfaces only name.
 using UnityEngine;
@@ -26,48 +26,34 @@ namespace DragonBones
         public UnityArmatureComponent BuildArmatureComponent(string armatureName, string dragonBonesName = null, string skinName = null, string textureAtlasName = null, GameObject gameObject = null)
         {
             GameObject target = gameObject ?? new GameObject(armatureName);
-            UnityArmatureComponent armature = target.AddComponent<UnityArmatureComponent>();
-            armature.armatureName = armatureName;
-            return armature;
+            return target.AddComponent<UnityArmatureComponent>();
         }
     }
 
     public class UnityArmatureComponent : MonoBehaviour
     {
-        public string armatureName;
         public readonly ArmatureAnimation animation = new ArmatureAnimation();
     }
 
     public class ArmatureAnimation
     {
-        public string lastAnimationName;
         public float progress;
-        public float time;
-        public bool isPlaying;
 
         public void Play(string animationName = null, int playTimes = -1)
         {
-            lastAnimationName = animationName ?? lastAnimationName;
-            isPlaying = true;
         }
 
         public void Stop(string animationName = null)
         {
-            isPlaying = false;
         }
 
         public void GotoAndStopByTime(string animationName, float time = 0f)
         {
-            lastAnimationName = animationName;
-            this.time = time;
-            isPlaying = false;
         }
 
         public void GotoAndStopByProgress(string animationName, float progress = 0f)
         {
-            lastAnimationName = animationName;
             this.progress = progress;
-            isPlaying = false;
         }
     }
 }
@@ -102,12 +88,10 @@ namespace GooglePlayGames.BasicApi
 
     public enum CommonStatusCodes
     {
-        Success = 0,
     }
 
     public enum ResponseStatus
     {
-        Success = 1,
     }
 
     public struct PlayGamesClientConfiguration

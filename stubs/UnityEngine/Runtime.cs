@@ -298,7 +298,7 @@ namespace UnityEngine
         }
     }
 
-    // Reads Resources/ beside the program: .json and .txt as TextAsset, .wav as AudioClip, .png as
+    // Reads Resources/ beside the program: .json as TextAsset, .wav as AudioClip, .png as
     // Texture2D; a folder of .png files as sprites named by file name.
     public static class Resources
     {
@@ -309,7 +309,7 @@ namespace UnityEngine
 
         public static Object Load(string path)
         {
-            foreach (string ext in new[] { ".json", ".txt", ".wav", ".png" })
+            foreach (string ext in new[] { ".json", ".wav", ".png" })
             {
                 string file = Path.Combine(Root, path + ext);
                 if (File.Exists(file))
@@ -370,7 +370,7 @@ namespace UnityEngine
         }
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         internal int sceneIndex;
 
@@ -400,7 +400,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public int buildIndex;
-        public string name;
     }
 
     // The switch happens at the end of the frame.
@@ -425,7 +424,7 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene()
         {
-            return new Scene { buildIndex = Engine.activeScene, name = Host.ActiveScene };
+            return new Scene { buildIndex = Engine.activeScene };
         }
     }
 }

@@ -30,11 +30,6 @@ namespace UnityEngine.SocialPlatforms
     {
     }
 
-    public interface ISocialPlatform
-    {
-        ILocalUser localUser { get; }
-    }
-
     public class LocalPlayer : ILocalUser
     {
         public string userName { get; } = Environment.GetEnvironmentVariable("PLAYER_NAME") ?? Environment.UserName;
@@ -54,7 +49,7 @@ namespace UnityEngine.SocialPlatforms
         }
     }
 
-    public class LocalPlatform : ISocialPlatform
+    public class LocalPlatform
     {
         public ILocalUser localUser { get; } = new LocalPlayer();
         public readonly Dictionary<string, long> scores = new Dictionary<string, long>();
