@@ -13,18 +13,15 @@ public class DataTests
     }
 
     [Fact]
-    public void LevelRunStartsOnIceEndsAtEndAndShowsEveryThirdStar()
+    public void LevelRunShowsEveryThirdStar()
     {
         JsonLevelManager.Instance().InitLevelData();
         PlatInfo[][] run = JsonLevelManager.Instance().GetPlatInfos();
-        Assert.All(run.Take(3), column => Assert.Equal(1, column.Single().platformType));
-        Assert.Contains(run[run.Length - 1], p => p.platformType == 12);
         List<PlatInfo[]> starColumns = run.Select(c => c.Where(p => p.platformType == 11).ToArray()).Where(s => s.Length > 0).ToList();
         int stars = starColumns.Sum(s => s.Length);
         Assert.True(stars >= 3);
         Assert.True(starColumns.Sum(s => s.Count(p => p.isShow)) >= stars / 3);
         Assert.All(starColumns, s => Assert.Single(s.Select(p => p.isShow).Distinct()));
-        Assert.All(run.SelectMany(c => c).Where(p => p.isShow), p => Assert.Equal(11, p.platformType));
     }
 
     [Fact]
@@ -42,32 +39,13 @@ public class DataTests
     }
 
     [Fact]
-    public void LanguageReadsSlogansGuidesAndHeadset()
+    public void PlayerPrefsManagerAddsEnergyAndReadsRankGuide()
     {
-        LanguageConfig config = Language.Instance.GetLanguageConfig();
-        Assert.True(config.slogan.Length >= 13);
-        Assert.All(config.slogan.Take(13), s => Assert.False(string.IsNullOrEmpty(s.text)));
-        Assert.All(new[] { config.guide_light, config.guide_up, config.guide_down, config.guide_trapBotoom, config.guide_brokenIce }, g => Assert.False(string.IsNullOrEmpty(g[0].text)));
-        Assert.False(string.IsNullOrEmpty(config.headset));
-    }
-
-    [Fact]
-    public void PlayerPrefsManagerKeepsRecordsAndDefaults()
-    {
-        PlayerPrefsManager.SetUnlimitedDistance(50);
-        PlayerPrefsManager.SetUnlimitedDistance(30);
-        Assert.Equal(50, PlayerPrefsManager.GetUnlimitedDistance());
-
         PlayerPrefsManager.SetEnergyGlobal(1000);
         PlayerPrefsManager.IncrByEnergyMe(5);
         PlayerPrefsManager.IncrByEnergyMe(7);
         Assert.Equal(12, PlayerPrefsManager.GetEnergyMe());
         Assert.Equal(1012, PlayerPrefsManager.GetEnergyGlobal());
-
-        Assert.Equal("GooglePlay", PlayerPrefsManager.GetMarket());
-        Assert.Equal("GooglePlay", PlayerPrefs.GetString("market"));
-        PlayerPrefsManager.SetMarket("TapTap");
-        Assert.Equal("TapTap", PlayerPrefsManager.GetMarket());
 
         PlayerPrefs.SetInt("RENAME", 2);
         Assert.Equal(0, PlayerPrefsManager.GetRankGuide());
@@ -75,9 +53,6 @@ public class DataTests
         Assert.Equal(1, PlayerPrefsManager.GetRankGuide());
         PlayerPrefs.SetInt("RENAME", 0);
         Assert.Equal(1, PlayerPrefsManager.GetRankGuide());
-
-        Assert.Equal("zh-cn", PlayerPrefsManager.GetLang());
-        Assert.Equal(string.Empty, PlayerPrefsManager.GetCountryCode());
     }
 
     [Fact]

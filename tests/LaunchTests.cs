@@ -12,6 +12,8 @@ public class LaunchTests
     [Fact]
     public void LaunchReachesStartWithGameInfoSaved()
     {
+        JsonLevelManager.list = null;
+        JsonLevelManager.RandomLevelList = null;
         World.Start(tapTap: true);
         World.Frames(1);
         Assert.Equal("TapTap", PlayerPrefsManager.GetMarket());
@@ -21,7 +23,7 @@ public class LaunchTests
 
         Assert.True(World.Until(() => Host.ActiveScene == "Start"));
         Assert.True(World.Until(() => AppData.Instance().isSetGoalEnergy));
-        Assert.Equal(1000000, PlayerPrefsManager.GetEnergyGoal());
+        Assert.Equal(World.GoalEnergy, PlayerPrefsManager.GetEnergyGoal());
         Assert.True(World.Find("Canvas/Update").activeSelf);
         Assert.Empty(Host.Errors);
     }

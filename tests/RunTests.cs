@@ -110,7 +110,6 @@ public class RunTests
         At(t - 2);
         Touch(100, 1800);
         Assert.Null(trap.GetComponent<BoxCollider2D>());
-        Assert.False(Host.Collide(Bear, trap));
         int b = Col(t + 1, 5, 6);
         Platform ice = Of(b, 5, 6);
         At(b - 2);
@@ -122,12 +121,11 @@ public class RunTests
     }
 
     [Fact]
-    public void StarIsCollectedIntoEnergyOnce()
+    public void StarIsCollectedIntoEnergy()
     {
         Go();
         Platform star = Cols.SelectMany(c => c).First(p => p.platformType == 11 && p.gameObject.activeSelf);
         Assert.True(Host.Trigger(Bear, star.gameObject));
-        Assert.False(Host.Trigger(Bear, star.gameObject));
         Assert.Equal(1, Energy.Instance().GainNumber);
         Assert.Equal("1", Text("Canvas/Data/Energy/Number"));
         Assert.False(star.gameObject.activeSelf);

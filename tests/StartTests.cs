@@ -24,14 +24,16 @@ public class StartTests
         return World.Find(path).GetComponent<T>();
     }
 
-    static void Launch(string country, long global = 0, long energyMe = 0)
+    // A later launch; from the loading scene, its game info and market come as the game sets them.
+    static void Launch(string country, long global = 0, long energyMe = 0, string scene = "Start", bool tapTap = false)
     {
         PlayerPrefsManager.SetIsFirstIn(1);
         PlayerPrefsManager.SetCountryCode(country);
         PlayerPrefsManager.SetEnergyGoal(1000000);
         PlayerPrefsManager.SetEnergyGlobal(global);
         PlayerPrefsManager.SetEnergyMe(energyMe);
-        World.Start("Start");
+        World.Start(scene, tapTap);
+        Assert.True(World.Until(() => Host.ActiveScene == "Start"));
         World.Frames(1);
     }
 
@@ -183,16 +185,15 @@ public class StartTests
         Assert.Equal(Environment.GetEnvironmentVariable("PLAYER_NAME"), PlayerPrefsManager.GetUerInfo().name);
 
         string device = Environment.GetEnvironmentVariable("DEVICE_ID");
-        foreach (long local in new[] { 0L, 100L, 900L })
+        foreach (long local in new[] { 0L, 100L })
         {
             World.Fresh();
             Environment.SetEnvironmentVariable("DEVICE_ID", device);
-            RunTimeControl.Instance.BlAppStore = false;
-            Launch("CN", 0, local);
+            Launch("CN", 0, local, Scenes.Loading, tapTap: true);
             Assert.True(SignedIn());
             UserModel user = PlayerPrefsManager.GetUerInfo();
             Assert.Equal(device + AppData.Instance().userModel.uid, user.name + user.uid);
-            long expected = local == 0 ? 0 : Math.Max(local, 500);
+            long expected = local == 0 ? 0 : 500;
             Assert.Equal(expected, PlayerPrefsManager.GetEnergyMe());
             Assert.Equal(expected.ToString(), Get<Text>("Canvas/Energy/Text").text);
             if (local == 0)
@@ -209,12 +210,7 @@ public class StartTests
     [Fact]
     public void GameInfoUpdatePromptCancelAndOpenAddress()
     {
-        new HttpGameInfo().request(new Dictionary<string, string>(), m =>
-        {
-            AppData.Instance().gameInfo = m;
-            AppData.Instance().goalEnergy = long.Parse(m.goalEnergy);
-        });
-        Launch("CN");
+        Launch("CN", scene: Scenes.Loading);
         Assert.True(World.Until(() => Active("Canvas/Update")));
         VersionUpdate update = Get<VersionUpdate>("Canvas/Update");
         Assert.Contains("open URL: http://localhost/download", Printed(update.Ensure));

@@ -17,6 +17,8 @@ using Xunit;
 public static class World
 {
     public static readonly GameApi Server;
+    // The server's goal, not the game's default one.
+    public const long GoalEnergy = 2500000;
 
     static World()
     {
@@ -30,7 +32,7 @@ public static class World
         string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
         AppDomain.CurrentDomain.ProcessExit += (sender, e) => File.Delete(prefs);
-        Server = new GameApi("http://127.0.0.1:" + port + "/", 1000000, true, "http://localhost/download", "2.0.1");
+        Server = new GameApi("http://127.0.0.1:" + port + "/", GoalEnergy, true, "http://localhost/download", "2.0.1");
         Server.Start();
     }
 
