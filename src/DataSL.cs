@@ -131,10 +131,11 @@ public class JsonLevelManager : Object
         int[] keys = (dic.Keys).ToArray();
         int n = Random.Range(0, keys.Length);
         JsonLevel jsonLevel = dic[keys[n]];
-        // The shared Level arrays are appended directly, so later changes to isShow persist in the
-        // cached JSON between runs.
+        // The shared Level arrays are appended directly, so isShow is cleared here before OneLevel
+        // marks this run's cells.
         for (int j = 0; j < jsonLevel.up.Length; j++)
         {
+            foreach (Level l in jsonLevel.up[j]) l.isShow = false;
             RandomLevelList.Add(jsonLevel.up[j]);
         }
 

@@ -81,8 +81,8 @@ public class WeatherManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Stops rain emission and hides snow, rain and meteor. It also cancels pending meteor shows
-    /// and refills the weather set. isRestart makes a pending second lightning flash skip.
+    /// Stops rain emission and hides snow, rain and meteor. It also cancels pending meteor shows,
+    /// ends a playing weather and refills the weather set. isRestart makes a pending second lightning flash skip.
     /// </summary>
     public void Reset()
     {
@@ -92,6 +92,7 @@ public class WeatherManager : MonoBehaviour
         m0.enabled = false;
         CloseWeather();
         CancelInvoke("MeteorShow");
+        isPlay = false;
         // WTSet is a HashSet, so refilling a set that is not empty adds no duplicates.
         AddWeatherSet();
         isRestart = true;
@@ -171,11 +172,12 @@ public class WeatherManager : MonoBehaviour
                     if (isPlay)
                     {
                         // Shows a meteor now and then every 10 s. MeteorShow cancels itself after
-                        // the fifth show.
+                        // the fifth show, and the weather's stop cancels the rest.
                         InvokeRepeating("MeteorShow", 0, 10);
                     }
                     else
                     {
+                        CancelInvoke("MeteorShow");
                         Meteor.Instance().Hidden();
                     }
                 }                    
@@ -252,6 +254,8 @@ public class WeatherManager : MonoBehaviour
         yield return new WaitForSeconds(waitTime);
         FlashManager.Instance().PlayFlash();
         SubRain.SetActive(true);
+        ParticleSystem.EmissionModule m0 = rainParticle.emission;
+        m0.enabled = true;
     }
 
     IEnumerator Flash(float waitTime)

@@ -16,12 +16,15 @@ public class DataTests
     public void LevelRunShowsEveryThirdStar()
     {
         JsonLevelManager.Instance().InitLevelData();
-        PlatInfo[][] run = JsonLevelManager.Instance().GetPlatInfos();
-        List<PlatInfo[]> starColumns = run.Select(c => c.Where(p => p.platformType == 11).ToArray()).Where(s => s.Length > 0).ToList();
-        int stars = starColumns.Sum(s => s.Length);
-        Assert.True(stars >= 3);
-        Assert.True(starColumns.Sum(s => s.Count(p => p.isShow)) >= stars / 3);
-        Assert.All(starColumns, s => Assert.Single(s.Select(p => p.isShow).Distinct()));
+        for (int run = 0; run < 10; run++)
+        {
+            List<PlatInfo[]> starColumns = JsonLevelManager.Instance().GetPlatInfos().Select(c => c.Where(p => p.platformType == 11).ToArray()).Where(s => s.Length > 0).ToList();
+            int stars = starColumns.Sum(s => s.Length);
+            Assert.True(stars >= 3);
+            Assert.True(starColumns.Sum(s => s.Count(p => p.isShow)) >= stars / 3);
+            Assert.InRange(starColumns.Count(s => s[0].isShow), 1, stars / 3);
+            Assert.All(starColumns, s => Assert.Single(s.Select(p => p.isShow).Distinct()));
+        }
     }
 
     [Fact]

@@ -32,18 +32,22 @@ public class WorldTests
         Assert.True(World.Until(() => !meteor.activeSelf, 1000));
         Assert.True(meteor.transform.position.y < 2.45f);
         ParticleSystem drops = rain.GetComponent<ParticleSystem>();
+        Animator moon = World.Find("Moon").GetComponent<Animator>();
         Func<bool[]> shown = () => new[] { weather.Snow.activeSelf, rain.activeSelf && drops.emission.enabled, meteor.activeSelf };
         int[] seen = new int[3];
-        for (int k = 0; k < 15; k++)
+        for (int k = 0; k < 14; k++)
         {
-            if (k == 8)
-            {
-                weather.Reset();
-            }
             // A weather starts 1 to 19 columns after the draw and stops 60 columns later.
             int draw = 60 + 120 * k;
             foreach (int index in Enumerable.Range(draw, 20).Concat(Enumerable.Range(draw + 61, 19)))
             {
+                if (k == 6 && index > draw + 60)
+                {
+                    // A restart resets the weather while the seventh kind plays, before its stop.
+                    weather.Reset();
+                    World.Frames(30);
+                    break;
+                }
                 bool[] before = shown();
                 Hero.currentIndex = index;
                 World.Frames(1);
@@ -53,9 +57,24 @@ public class WorldTests
                     seen[i] += !before[i] && after[i] ? 1 : 0;
                 }
             }
+            if (k == 7)
+            {
+                // The restart costs no cycle: the next draw (the night, with the tests' seed) plays.
+                Assert.Equal(2, moon.triggers.Count(t => t == "MoonHidden"));
+            }
         }
         Assert.Equal(new[] { 2, 2, 2 }, seen);
-        Assert.Equal(2, World.Find("Moon").GetComponent<Animator>().triggers.Count(t => t == "MoonHidden"));
+        Assert.Equal(2, moon.triggers.Count(t => t == "MoonHidden"));
+        // Every drawn weather has stopped: the second night's rain still falls 9 s after it began,
+        // and no meteor comes back.
+        bool nightRain = false;
+        for (int i = 0; i < 900; i++)
+        {
+            World.Frames(1);
+            nightRain |= rain.activeSelf && drops.emission.enabled;
+            Assert.False(meteor.activeSelf);
+        }
+        Assert.True(nightRain);
         Assert.Contains(sky.color.a, new[] { 0.3f, 0.5f, 0.7f });
         Assert.Empty(Host.Errors);
     }
