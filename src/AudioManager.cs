@@ -223,9 +223,7 @@ public class AudioManager : MonoBehaviour
         mBackgroundAudioMgr.volume -= 0.03f;
         if (mBackgroundAudioMgr.volume <= 0.3f)
         {
-            // CancelInvoke without a name stops every repeating call on this component, including
-            // other fades.
-            CancelInvoke();
+            CancelInvoke("VolumeDownAndPitchDown");
         }
     }
 
@@ -233,7 +231,7 @@ public class AudioManager : MonoBehaviour
     {
         if (VolumeDown(AudioType.AUDIOTYPE_BG))
         {
-            CancelInvoke();
+            CancelInvoke("VolumeDownFail");
         }
     }
 
@@ -241,7 +239,7 @@ public class AudioManager : MonoBehaviour
     {
         if (VolumeDown(AudioType.AUDIOTYPE_EFFECT))
         {
-            CancelInvoke();
+            CancelInvoke("VolumeDownEffect");
 
         }
     }
@@ -502,12 +500,17 @@ public class AudioManager : MonoBehaviour
         {
             return null;
         }
-        // A new object is made even when the cached source is reused, so that object stays empty.
+        // A new object is made even when the cached source is reused; a looping call then destroys
+        // it at once, a non-looping one after the clip.
         GameObject obj = new GameObject("Audio:" + clip.name);
         obj.transform.position = point;
         if (mBackgroundAudioMgr == null)
         {
             mBackgroundAudioMgr = obj.AddComponent<AudioSource>();
+        }
+        else if (loop)
+        {
+            Destroy(obj);
         }
 
 

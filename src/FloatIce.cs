@@ -107,7 +107,7 @@ public class FloatIce:MonoBehaviour
 				indexs.Add(i);
 			}
 		}
-		int temp= UnityEngine.Random.Range(0, (indexs.Count - 1) * 1000000) / 1000000;
+		int temp= UnityEngine.Random.Range(0, indexs.Count * 1000000) / 1000000;
 		Sprite sprite=iceArray[indexs[temp]];
 		indexs.RemoveAt(temp);
 

@@ -39,7 +39,8 @@ public class PlatformPool : MonoBehaviour {
     /// </summary>
     private float z = -100f;
     /// <summary>
-    /// Columns this far behind the hero are recycled; Init shifts it by the hero's start index.
+    /// Columns this far behind the hero are recycled; Init sets it and showLength from these
+    /// values shifted by the hero's start index.
     /// </summary>
     private int before = 6;
     private int showLength = 20;
@@ -55,11 +56,11 @@ public class PlatformPool : MonoBehaviour {
     }
 
     public void Init() {
-        // before and showLength are offset from their field values on every call, so each call to
-        // Init, including the one from ReStart, shifts them by startIndex again.
-        before += Hero.Instance.startIndex;
+        // before and showLength are set from their first values on every call, so the call from
+        // ReStart shifts them by startIndex only once.
+        before = 6 + Hero.Instance.startIndex;
         plats = JsonLevelManager.Instance().GetPlatInfos();
-        showLength = showLength + Hero.Instance.startIndex;
+        showLength = 20 + Hero.Instance.startIndex;
         guidePositions = new Dictionary<int, GameObject>();
         instances = new Dictionary<int, List<Platform>>();
         platforms = new Platform[plats.Length][];
@@ -563,19 +564,19 @@ public class PlatformPool : MonoBehaviour {
     }
 
     /// <summary>
-    /// Rebuilds state, then resets every column up to the hero to its initial layout on the objects
-    /// already created.
+    /// Rebuilds state, then resets every built column from the start index up to the hero to its
+    /// initial layout on the objects already created.
     /// </summary>
     public void ReStart(int heroIndex) {
         Init();
-        for (var i = 0; i <= heroIndex && i < platforms.Length; i++)
+        for (var i = Hero.Instance.startIndex; i <= heroIndex && i < index; i++)
         {
             Platform energy = null;
             for (var j = 0; j < plats[i].Length; j++)
             {
                 PlatInfo info = plats[i][j];
                 // Passing the existing object keeps its z and avoids taking another from the pool;
-                // these columns must already exist.
+                // columns not built yet are left to HeroPosition.
                 Platform plat = PlatformType(info.platformHeight, info.platformType, i, info.offsetHeight, info.position, info.added, platforms[i][j]);
                 plat.speed = info.speed;
                 plat.platformHeight = info.platformHeight;

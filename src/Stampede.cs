@@ -68,7 +68,7 @@ public class Stampede : MonoBehaviour {
     void OnCollisionEnter2D(Collision2D collision)
     {
         // A rotated platform does not bounce.
-        if (transform.rotation.z > 0f)
+        if (transform.rotation.z != 0f)
         {
             return;   
         }

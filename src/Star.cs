@@ -5,9 +5,8 @@ public class Star : MonoBehaviour {
 
     public void OnTriggerEnter2D(Collider2D other) {
         if (!isAdd) {
-            // Accepts the hero or a direct child of the hero; a collider without a parent fails
-            // here.
-            if (other.gameObject.GetComponent<Hero>() != null || other.gameObject.transform.parent.gameObject.GetComponent<Hero>() != null) {
+            // Accepts the hero or a direct child of the hero.
+            if (other.gameObject.GetComponent<Hero>() != null || other.gameObject.transform.parent != null && other.gameObject.transform.parent.gameObject.GetComponent<Hero>() != null) {
                 isAdd = true;
                 
                 // Frees the pooled star so GetInstance may hand it out again.

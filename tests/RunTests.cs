@@ -221,6 +221,21 @@ public class RunTests
         World.Frames(2);
         Assert.NotEqual(controller, World.Find("Controller"));
         Assert.False(Hero.Instance.isGameBegin);
+        // A run set to begin at column 3 restarts there, and however often it restarts, the
+        // column 6 + 3 behind the bear is the one recycled.
+        Hero.Instance.startIndex = 3;
+        for (int r = 0; r < 2; r++)
+        {
+            Go();
+            At(8, -4);
+            Assert.True(Results());
+            Pause.Instance.ReStart();
+            World.Frames(30);
+            Assert.Equal(3, Hero.currentIndex);
+        }
+        Go();
+        At(14);
+        Assert.False(Cols[5][0].gameObject.activeSelf);
         Assert.Empty(Host.Errors);
     }
 
