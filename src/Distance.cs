@@ -144,9 +144,11 @@ public class Distance : MonoBehaviour
 		//服务器返回信息,刷新所有 本地缓存的数据的状态
 
 		List<LocalEnergy> list = PlayerPrefsManager.GetEnergyLocal();
-		// Every stored record is marked sent, not only the ones included in the upload.
+		// Only the records of the current user, the ones included in the upload, are marked sent.
 		for (int i = 0; i < list.Count; i++) {
-			list [i].isSend = true;
+			if (AppData.Instance ().userModel != null && list [i].uid == AppData.Instance ().userModel.uid) {
+				list [i].isSend = true;
+			}
 		}
 		PlayerPrefsManager.SetEnergyLocal(list);
 	}

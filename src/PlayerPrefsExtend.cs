@@ -26,15 +26,15 @@ public static class PlayerPrefsExtend
             switch (typeName)
             {
                 case "String":
-                    PlayerPrefs.SetString(keyBefore, fields[i].GetValue(o).ToString());
+                    PlayerPrefs.SetString(keyBefore, Convert.ToString(fields[i].GetValue(o)));
                     break;
                 case "Int32":
                 case "Int64":
                 case "Int":
                 case "uInt":
-                    PlayerPrefs.SetInt(keyBefore, (int)fields[i].GetValue(o));
+                    PlayerPrefs.SetInt(keyBefore, Convert.ToInt32(fields[i].GetValue(o)));
                     break;
-                case "Float":
+                case "Single":
                     PlayerPrefs.SetFloat(keyBefore, (float)fields[i].GetValue(o));
                     break;
                 case "Int32[]":
@@ -88,7 +88,7 @@ public static class PlayerPrefsExtend
                 case "uInt":
                     fields[i].SetValue(value, PlayerPrefs.GetInt(keyBefore));
                     break;
-                case "Float":
+                case "Single":
                     fields[i].SetValue(value, PlayerPrefs.GetFloat(keyBefore));
                     break;
                 case "Int32[]":

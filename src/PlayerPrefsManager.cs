@@ -428,8 +428,12 @@ public class PlayerPrefsManager
             strArray.Add(str);
         }
 
-        // For an empty list, SetStringArray writes nothing and returns false, so the previously
-        // stored list stays in place.
+        // For an empty list, SetStringArray writes nothing and returns false, so the stored list is
+        // deleted first.
+        if (strArray.Count == 0)
+        {
+            PlayerPrefs.DeleteKey(LOCAL_ENERGY);
+        }
         PlayerPrefsX.SetStringArray(LOCAL_ENERGY, strArray.ToArray());
     }
 

@@ -114,11 +114,11 @@ public class Ranking : MonoBehaviour
         long curEnergy = PlayerPrefsManager.GetEnergyGlobal();
         float width = progressDefaultWidth;
         // Below this energy the bar keeps its fixed minimum width so it stays visible. Above it
-        // the width scales with progress, for example 1320 * 500000 / 1000000 = 660. The result is
-        // not capped, so energy over the goal draws past full width.
+        // the width scales with progress, for example 1320 * 500000 / 1000000 = 660, up to the full
+        // width.
         if (curEnergy >= 15155)
         {
-            width = progressDefaultAllWidth * curEnergy * 1.0f / totalEnergy;
+            width = Math.Min(progressDefaultAllWidth, progressDefaultAllWidth * curEnergy * 1.0f / totalEnergy);
         }
         rectProgress.sizeDelta = new Vector2(width, rectProgress.rect.height);
     }
@@ -128,13 +128,13 @@ public class Ranking : MonoBehaviour
         tabCountry.transform.SetSiblingIndex(siblingIndexUnsel);
         tabPersion.transform.SetSiblingIndex(siblingIndexSel);
 
-        //クライアントのデータリストをクリア
-        ClearRankList(listGridPersion);
-        ClearRankList(listGridCountry);
-
         // Restores the personal tab as selected so the screen reopens on it; this may also issue a
         // request, because the total pages were not yet reset at this point.
         PersionRanking();
+
+        //クライアントのデータリストをクリア
+        ClearRankList(listGridPersion);
+        ClearRankList(listGridCountry);
 
         pagePersion = 1;
         pageCountry = 1;
@@ -161,16 +161,17 @@ public class Ranking : MonoBehaviour
     }
 
     //ランキング画面をもう一回開けると、クリアした地域ごとのデータを取り戻す
-    private void ShowCachedRankList(List<GameObject> list)
+    // Only rows of the pages fetched since the screen opened come back; later rows hold old data.
+    private void ShowCachedRankList(List<GameObject> list, int page)
     {
         if (list == null)
         {
             return;
         }
 
-        foreach (var item in list)
+        for (int i = 0; i < list.Count && i < (page - 1) * pageSize; i++)
         {
-            item.SetActive(true);
+            list[i].SetActive(true);
         }
     }
 
@@ -192,7 +193,7 @@ public class Ranking : MonoBehaviour
         // built and does not refetch.
         if (totalPagePersion != -1)
         {
-            ShowCachedRankList(listGridPersion);
+            ShowCachedRankList(listGridPersion, pagePersion);
         }
         else
         {
@@ -224,6 +225,11 @@ public class Ranking : MonoBehaviour
     private HttpManager.PersonRankingModel persionRankData;
     public void PersionRankingCallBack(HttpManager.PersonRankingModel data)
     {
+        // A reply that arrives after Close is dropped; reopening asks for page 1 again.
+        if (!gameObject.activeSelf)
+        {
+            return;
+        }
         persionRankData = data;
 
         ShowPersionData();
@@ -328,7 +334,7 @@ public class Ranking : MonoBehaviour
             trans = gridInstance.transform.Find("Bg/Country");
             // The country code is upper-cased before lookup, so lower-case codes from the server
             // still resolve to a name and flag.
-            string countryNameCh = JsonManager.Instance().GetCountryNameByCode(user.countryCode.ToUpper());
+            string countryNameCh = JsonManager.Instance().GetCountryNameByCode(user.countryCode.ToUpperInvariant());
             trans.Find("Image").GetComponent<Image>().sprite = CountryFlag.Instance.GetSpriteByName(countryNameCh);
             trans.Find("Text").GetComponent<Text>().text = countryNameCh;
 
@@ -362,7 +368,7 @@ public class Ranking : MonoBehaviour
 
         if (totalPageCountry != -1)
         {
-            ShowCachedRankList(listGridCountry);
+            ShowCachedRankList(listGridCountry, pageCountry);
         }
         else
         {
@@ -393,6 +399,10 @@ public class Ranking : MonoBehaviour
     private HttpManager.CountryRankingModel countryRankData;
     public void CountryRankingCallBack(HttpManager.CountryRankingModel data)
     {
+        if (!gameObject.activeSelf)
+        {
+            return;
+        }
         countryRankData = data;
 
         ShowCountryData();

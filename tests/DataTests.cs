@@ -42,13 +42,17 @@ public class DataTests
     }
 
     [Fact]
-    public void PlayerPrefsManagerAddsEnergyAndReadsRankGuide()
+    public void PlayerPrefsManagerAddsEnergyClearsLocalListAndReadsRankGuide()
     {
         PlayerPrefsManager.SetEnergyGlobal(1000);
         PlayerPrefsManager.IncrByEnergyMe(5);
         PlayerPrefsManager.IncrByEnergyMe(7);
         Assert.Equal(12, PlayerPrefsManager.GetEnergyMe());
         Assert.Equal(1012, PlayerPrefsManager.GetEnergyGlobal());
+        PlayerPrefsManager.SetEnergyLocal(new List<LocalEnergy> { new LocalEnergy { gainNumber = 3 } });
+        Assert.Equal(3, PlayerPrefsManager.GetEnergyLocal().Single().gainNumber);
+        PlayerPrefsManager.SetEnergyLocal(new List<LocalEnergy>());
+        Assert.Empty(PlayerPrefsManager.GetEnergyLocal());
 
         PlayerPrefs.SetInt("RENAME", 2);
         Assert.Equal(0, PlayerPrefsManager.GetRankGuide());
@@ -86,7 +90,7 @@ public class DataTests
     }
 
     [Fact]
-    public void PlayerPrefsExtendSavesLevelWithNestedTrackData()
+    public void PlayerPrefsExtendSavesEachFieldKindAndNestedTrackData()
     {
         LevelItemInfo info = new LevelItemInfo { levelName = 3, percent = 40, isLocked = false, type = 1, stars = new[] { 1, 0, 1 } };
         info.trackData = new TrackData { TryTimes = 5, DieTimes = 2, SuccessTimes = 1, StarTimes = 9, TrapTimes = 4 };
@@ -96,6 +100,19 @@ public class DataTests
         Assert.Equal(new[] { 1, 0, 1 }, back.stars);
         Assert.Equal((5, 2, 1, 9, 4), (back.trackData.TryTimes, back.trackData.DieTimes, back.trackData.SuccessTimes, back.trackData.StarTimes, back.trackData.TrapTimes));
         Assert.True(PlayerPrefsExtend.GetValue<LocalEnergy>("none").isSend);
+        // A user from the server may lack fields; the rest are still saved.
+        PlayerPrefsManager.SetUerInfo(new UserModel { name = "Bear", uid = "u1", rename = 1 });
+        UserModel user = PlayerPrefsManager.GetUerInfo();
+        Assert.Equal(("Bear", "u1", "", 1), (user.name, user.uid, user.token, user.rename));
+        PlayerPrefsExtend.Save("reading", new Reading { speed = 2.5f, energy = 7 });
+        Reading reading = PlayerPrefsExtend.GetValue<Reading>("reading");
+        Assert.Equal((2.5f, 7L), (reading.speed, reading.energy));
+    }
+
+    public class Reading
+    {
+        public float speed;
+        public long energy;
     }
 
     [Fact]

@@ -291,15 +291,18 @@ public class StartTests
         int countries = Rows(Countries).Length;
 
         ranking.Close();
-        Assert.Equal(0, Shown(Countries));
+        Assert.Equal(0, Shown(Persons) + Shown(Countries));
         PlayerPrefsManager.SetEnergyGlobal(500000);
         start.Ranking();
         Assert.True(World.Until(idle));
         Assert.Equal(660f, progress.sizeDelta.x, 2);
-        Assert.Equal(rows, Shown(Persons));
+        // Only page 1 is fetched again; rows of later pages stay hidden, also across tab switches.
+        Assert.Equal(20, Shown(Persons));
         ranking.CountryRanking();
         Assert.True(World.Until(idle));
         Assert.Equal(countries, Shown(Countries));
+        ranking.PersionRanking();
+        Assert.Equal(20, Shown(Persons));
         Assert.Empty(Host.Errors);
     }
 
