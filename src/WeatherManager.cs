@@ -82,7 +82,8 @@ public class WeatherManager : MonoBehaviour
 
     /// <summary>
     /// Stops rain emission and hides snow, rain and meteor. It also cancels pending meteor shows,
-    /// ends a playing weather and refills the weather set. isRestart makes a pending second lightning flash skip.
+    /// ends a playing weather and refills the weather set. isRestart makes a pending second
+    /// lightning flash skip.
     /// </summary>
     public void Reset()
     {
