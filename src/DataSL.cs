@@ -166,7 +166,7 @@ public class JsonLevelManager : Object
             {
                 // For every third energy cell found, one of the last three recorded columns has
                 // all its energy cells shown. A column with two cells is recorded twice.
-                if (l.id == 11)
+                if (l.id == IDS.ENERGY)
                 {
                     StarsList.Add(i);
                     numNum++;
@@ -181,7 +181,7 @@ public class JsonLevelManager : Object
                         Level[] levels = RandomLevelList[numLevel];
                         for (int w = 0; w < levels.Length; w++)
                         {
-                            if (levels[w].id == 11)
+                            if (levels[w].id == IDS.ENERGY)
                             {
                                 levels[w].isShow = true;
                             }
@@ -220,7 +220,7 @@ public class JsonLevelManager : Object
             {
                 Level level = RandomLevelList[i][j];
 
-                if (level.id == 12)
+                if (level.id == IDS.END)
                 {
                     endIndex = i;
                     // Centres the END platform: the offset is half of endPlatWidth plus
@@ -237,7 +237,7 @@ public class JsonLevelManager : Object
                 platInfo.speed = GameController.Instance().CaculateSpeed(1, 0, false, false);
                 platInfo.position = new Vector2(x, 0);
                 platInfo.isTap = false;
-                if (level.id == 11)
+                if (level.id == IDS.ENERGY)
                 {
                     platInfo.isShow = level.isShow;
                 }

@@ -134,7 +134,7 @@ public class JsonManager
                 // Id 12 marks the end platform. Its column is centred as platformWidth * (i - 1) +
                 // (endPlatWidth + platformWidth) / 2. For example, width 2, end width 4 and i 10
                 // give 18 + 3 = 21.
-                if (level.id == 12)
+                if (level.id == IDS.END)
                 {
                     endIndex = i;
                     tmpPosX = GameController.Instance ().platformWidth * (i - 1) + (GameController.Instance ().endPlatWidth + GameController.Instance ().platformWidth) / 2f;

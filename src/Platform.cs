@@ -41,7 +41,7 @@ public class Platform : MonoBehaviour {
 		float trX = GameController.Instance().platformWidth * heroXIndex;
 
 		// Landing on anything but a blank area or type 12 snaps the hero to the column's x.
-		if(collisionInfo.otherCollider.gameObject.name != "BlankArea" && collisionInfo.otherCollider.gameObject.GetComponent<Platform>().platformType != 12) {
+		if(collisionInfo.otherCollider.gameObject.name != "BlankArea" && collisionInfo.otherCollider.gameObject.GetComponent<Platform>().platformType != IDS.END) {
 			Hero.Instance.transform.position = new Vector3(trX, Hero.Instance.transform.position.y, Hero.Instance.transform.position.z);
 		}
 		TrackDataWithType (platformType);
@@ -61,27 +61,27 @@ public class Platform : MonoBehaviour {
 	/// </summary>
 	private void TrackDataWithType(int type){
 		switch (type) {
-		case 1:
+		case IDS.BINGMIAN:
 			break;
-		case 2:
+		case IDS.VARY_BINGMIAN:
 			DataTrackManager.Instance ().incrementTrackData.MovingIceTimes += 1;
 			break;
-		case 3:
-		case 4:
+		case IDS.XUANBING:
+		case IDS.VARY_XUANBING:
 			DataTrackManager.Instance ().incrementTrackData.HangingIceTimes += 1;
 			break;
-		case 8:
-		case 9:
-		case 10:
+		case IDS.XUANBING_TRAP_BOTTOM:
+		case IDS.TRAP_TOP:
+		case IDS.CLEARABLE_TRAP_TOP:
 			DataTrackManager.Instance ().incrementTrackData.TrapTimes += 1;
 			break;
-		case 11:
+		case IDS.ENERGY:
 			break;
-		case 12:
+		case IDS.END:
 			DataTrackManager.Instance ().incrementTrackData.SuccessTimes += 1;
 			break;
-		case 13:
-		case 14:
+		case IDS.VARY_BROKEN_BINGMIAN:
+		case IDS.VARY_BROKEN_XUANBING:
 			DataTrackManager.Instance ().incrementTrackData.ShatterIceTimes += 1;
 			break;
 		}

@@ -49,7 +49,7 @@ public class PlatformPool : MonoBehaviour {
     /// <summary>
     /// Platform types that hide a star at or below their own height (see SetEnergyActive).
     /// </summary>
-    private static List<int> shelterIds = new List<int>() { 1, 7, 2 };
+    private static List<int> shelterIds = new List<int>() { IDS.BINGMIAN, IDS.BINGMIAN_TRAP_BOTTOM, IDS.VARY_BINGMIAN };
 
     private void Start() {
         Init();
@@ -96,11 +96,11 @@ public class PlatformPool : MonoBehaviour {
                 plat.added = info.added;
                 plat.offsetHeight = info.offsetHeight;
                 plat.index = i;
-                if (plat.platformType == 12)
+                if (plat.platformType == IDS.END)
                 {
                     GameController.Instance().SetEndIndex(i);
                 }
-                if (plat.platformType == 11)
+                if (plat.platformType == IDS.ENERGY)
                 {
                     energy = plat;
                     plat.isShow = info.isShow;
@@ -131,7 +131,7 @@ public class PlatformPool : MonoBehaviour {
                 for (var j = 0; j < plats[i].Length; j++)
                 {
                     PlatInfo info = plats[i][j];
-                    if (info.platformType == 12)
+                    if (info.platformType == IDS.END)
                     {
                         GameController.Instance().SetEndIndex(i);
                     }
@@ -156,7 +156,7 @@ public class PlatformPool : MonoBehaviour {
         {
             foreach (Platform item in columns)
             {
-                if (item.platformType == 11)
+                if (item.platformType == IDS.ENERGY)
                 {
                     energy = item;
                     break;
@@ -174,7 +174,7 @@ public class PlatformPool : MonoBehaviour {
         {
             foreach (Platform item in columns)
             {
-                if (item.platformType == 11 || item.platformType == 0)
+                if (item.platformType == IDS.ENERGY || item.platformType == 0)
                 {
                     continue;
                 }
@@ -188,7 +188,7 @@ public class PlatformPool : MonoBehaviour {
                         break;
                     }
                 }
-                else if (item.platformType == 9 || item.platformType == 10)
+                else if (item.platformType == IDS.TRAP_TOP || item.platformType == IDS.CLEARABLE_TRAP_TOP)
                 {
                     if (energy.platformHeight == item.platformHeight)
                     {
@@ -227,7 +227,7 @@ public class PlatformPool : MonoBehaviour {
 
         switch (id)
         {
-            case 1:
+            case IDS.BINGMIAN:
                 // Type 1 in column 2 uses the dedicated start prefab, outside the pool, at a fixed
                 // y.
                 if (i == 2)
@@ -259,11 +259,11 @@ public class PlatformPool : MonoBehaviour {
                 }
                 posY += 0.5f;
                 break;
-            case 2:
+            case IDS.VARY_BINGMIAN:
                 if (plat == null)
                 {
                     // Shares pool key 1 with type 1 because both use the icile4 prefab.
-                    plat = GetInstance(1, icile4);
+                    plat = GetInstance(IDS.BINGMIAN, icile4);
                 }
                 posY = posY - GameController.Instance().platformH * maxHeight + height * GameController.Instance().platformH;
                 if (offsetHeight != 0)
@@ -276,7 +276,7 @@ public class PlatformPool : MonoBehaviour {
                 }
                 posY += 0.5f;
                 break;
-            case 4:
+            case IDS.VARY_XUANBING:
                 if (plat == null)
                 {
                     plat = GetInstance(id, platform);
@@ -291,26 +291,26 @@ public class PlatformPool : MonoBehaviour {
                     plat.transform.Find("faguang").gameObject.SetActive(true);
                 }
                 break;
-            case 3:
+            case IDS.XUANBING:
                 if (plat == null)
                 {
                     plat = GetInstance(id, icile1);
                 }
                 posY += GameController.Instance().platformH * height;
                 break;
-            case 5:
-            case 6:
+            case IDS.BROKEN_BINGMIAN:
+            case IDS.BROKEN_XUANBING:
                 if (plat == null)
                 {
                     // Types 5 and 6 share one pool key, as do 9/10 and 13/14 below, so one pool
                     // list never mixes prefabs.
-                    plat = GetInstance(5, shatterIceNoBreak);
+                    plat = GetInstance(IDS.BROKEN_BINGMIAN, shatterIceNoBreak);
                 }
                 plat.GetComponent<ShatterIce>().ToSuibing();
                 plat.GetComponent<ShatterIce>().ReStart();
                 posY += GameController.Instance().platformH * height;
                 break;
-            case 7:
+            case IDS.BINGMIAN_TRAP_BOTTOM:
                 if (plat == null)
                 {
                     plat = GetInstance(id, trapBottom3);
@@ -318,7 +318,7 @@ public class PlatformPool : MonoBehaviour {
                 plat.gameObject.transform.Find("Trap").gameObject.GetComponent<TrapBottom>().ReStart();
                 posY = 0.5f + GameController.Instance().platformH * (-maxHeight + height);
                 break;
-            case 8:
+            case IDS.XUANBING_TRAP_BOTTOM:
                 if (plat == null)
                 {
                     plat = GetInstance(id, trapBottom0);
@@ -326,15 +326,15 @@ public class PlatformPool : MonoBehaviour {
                 plat.gameObject.transform.Find("Trap").gameObject.GetComponent<TrapBottom>().ReStart();
                 posY += GameController.Instance().platformH * height;
                 break;
-            case 9:
-            case 10:
+            case IDS.TRAP_TOP:
+            case IDS.CLEARABLE_TRAP_TOP:
                 if (plat == null)
                 {
-                    plat = GetInstance(9, trapTop);
+                    plat = GetInstance(IDS.TRAP_TOP, trapTop);
                 }
                 plat.gameObject.GetComponent<TrapTop>().ReStart();
                 plat.transform.Find("TrapAnim").gameObject.SetActive(false);
-                if (id == 9)
+                if (id == IDS.TRAP_TOP)
                 {
                     plat.transform.Find("xianjingfaguang").gameObject.SetActive(false);
                 }
@@ -345,7 +345,7 @@ public class PlatformPool : MonoBehaviour {
                 posY = 0.9f;
                 posY += GameController.Instance().platformH * height;
                 break;
-            case 11:
+            case IDS.ENERGY:
                 if (plat == null)
                 {
                     plat = GetInstance(id, star);
@@ -356,18 +356,18 @@ public class PlatformPool : MonoBehaviour {
                 posY = 0.4f;
                 posY += GameController.Instance().platformH * height;
                 break;
-            case 12:
+            case IDS.END:
                 if (plat == null)
                 {
                     plat = Instantiate<Platform>(endPlatform, spawnPos, Quaternion.identity, platObjects.transform);
                 }
                 posY = 0.9f;
                 break;
-            case 13:
-            case 14:
+            case IDS.VARY_BROKEN_BINGMIAN:
+            case IDS.VARY_BROKEN_XUANBING:
                 if (plat == null)
                 {
-                    plat = GetInstance(13, shatterIceNoBreak);
+                    plat = GetInstance(IDS.VARY_BROKEN_BINGMIAN, shatterIceNoBreak);
                 }
                 plat.GetComponent<ShatterIce>().ToAibing(false);
                 plat.GetComponent<ShatterIce>().ReStart();
@@ -480,7 +480,7 @@ public class PlatformPool : MonoBehaviour {
             Platform item = list[i];
             if (!item.gameObject.activeSelf)
             {
-                if (id != 11 || !item.use)
+                if (id != IDS.ENERGY || !item.use)
                 {
                     result = list[i];
                     result.gameObject.SetActive(true);
@@ -493,7 +493,7 @@ public class PlatformPool : MonoBehaviour {
             result = Instantiate<Platform>(prefab, platObjects.transform);
             list.Add(result);
         }
-        if (id == 11)
+        if (id == IDS.ENERGY)
         {
             result.use = true;
         }
@@ -513,7 +513,7 @@ public class PlatformPool : MonoBehaviour {
             foreach (Platform item in platforms[recycleIndex])
             {
                 // A pooled star already reassigned to a later column keeps its state.
-                if (item.platformType == 11 && item.index != recycleIndex)
+                if (item.platformType == IDS.ENERGY && item.index != recycleIndex)
                 {
                     continue;
                 }
@@ -545,11 +545,11 @@ public class PlatformPool : MonoBehaviour {
             plat.offsetHeight = info.offsetHeight;
             plat.index = index;
             plat.preOperation = false;
-            if (plat.platformType == 12)
+            if (plat.platformType == IDS.END)
             {
                 GameController.Instance().SetEndIndex(index);
             }
-            if (plat.platformType == 11)
+            if (plat.platformType == IDS.ENERGY)
             {
                 energy = plat;
                 plat.isShow = info.isShow;
@@ -596,7 +596,7 @@ public class PlatformPool : MonoBehaviour {
                     Destroy(broken.gameObject);
                 }
                 plat.gameObject.SetActive(true);
-                if (plat.platformType == 11)
+                if (plat.platformType == IDS.ENERGY)
                 {
                     energy = plat;
                     plat.isShow = info.isShow;

@@ -62,7 +62,7 @@ public class TriggerLine : MonoBehaviour
 
 
 		bool found=false;
-		List<int> clickTypes=new List<int>(){2,4,5,6,7,8,10,13,14};
+		List<int> clickTypes=new List<int>(){IDS.VARY_BINGMIAN,IDS.VARY_XUANBING,IDS.BROKEN_BINGMIAN,IDS.BROKEN_XUANBING,IDS.BINGMIAN_TRAP_BOTTOM,IDS.XUANBING_TRAP_BOTTOM,IDS.CLEARABLE_TRAP_TOP,IDS.VARY_BROKEN_BINGMIAN,IDS.VARY_BROKEN_XUANBING};
 
 		//相对于当前索引，看看是否存在需要点击生成的东西
 		foreach(Platform elem in GameController.Instance().platforms[index])
