@@ -258,7 +258,7 @@ public class GameCenterManager{
 			}
 			else//设备登录，国内安卓
 			{
-				SetOauthInfo(SystemInfo.deviceUniqueIdentifier, SystemInfo.deviceUniqueIdentifier, "3", string.Empty);
+				SetOauthInfo(SystemInfo.deviceUniqueIdentifier, SystemInfo.deviceUniqueIdentifier, OAUTH_TYPE_LOCAL_USER, string.Empty);
 			}
 		}
 	}
@@ -270,7 +270,7 @@ public class GameCenterManager{
 			Debug.Log("*** HandleAuthenticated: success = " + success);
 			if (success)
 			{
-				SetOauthInfo(Social.localUser.userName, Social.localUser.id, "2", string.Empty);
+				SetOauthInfo(Social.localUser.userName, Social.localUser.id, OAUTH_TYPE_IOS, string.Empty);
 			}
 			else
 			{

@@ -25,7 +25,7 @@ public class LoadingPage : MonoBehaviour {
             //reset market
             PlayerPrefsManager.ClearMarket();
             if (tapTap) {
-                PlayerPrefsManager.SetMarket("TapTap");
+                PlayerPrefsManager.SetMarket(PlayerPrefsManager.MARKET_TAPTAP);
                 RunTimeControl.Instance.BlAppStore = false;
             } else {
                 RunTimeControl.Instance.BlAppStore = true;

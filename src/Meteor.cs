@@ -94,7 +94,7 @@ public class Meteor: MonoBehaviour
 
         // Spawn x is a random 5 to 10, plus 1.28 per hero index, plus 8, then 5 more when placed.
         // For example, index 100 and random 7 give 143, placed at 148.
-        float randomX = UnityEngine.Random.Range(5f, 10f)+Hero.currentIndex*1.28f+8;
+        float randomX = UnityEngine.Random.Range(5f, 10f)+Hero.currentIndex*GameController.Instance().platformWidth+8;
 
        
         GameObject go = mList[0];
